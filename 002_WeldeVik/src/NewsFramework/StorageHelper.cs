@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.IO.IsolatedStorage;
+using System.Xml.Serialization;
+
+namespace WeldeVik.NewsFramework
+{
+    internal sealed class StorageHelper
+    {
+        public static void ClearCache()
+        {
+            string[] fileNames =
+                {
+                    FxConstants.FeedItemsXmlFileName,
+                    FxConstants.RSSItemsXmlFileName
+                };
+            using (IsolatedStorageFile isolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
+            {
+                foreach (string fileName in fileNames)
+                {
+                    try
+                    {
+                        isolatedStorage.DeleteFile(fileName);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+        }
+
+        public static void SaveFile<T>(string fileName, T collection)
+        {
+            using (IsolatedStorageFile isolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
+            {
+                using (IsolatedStorageFileStream isolatedStorageFileStream = isolatedStorage.OpenFile(fileName, FileMode.Create))
+                {
+                    using (TextWriter writer = new StreamWriter(isolatedStorageFileStream))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(T));
+                        serializer.Serialize(writer, collection);
+                        writer.Close();
+                    }
+                    isolatedStorageFileStream.Close();
+                }
+            }
+        }
+
+        public static T ReadFile<T>(string fileName) where T : new()
+        {
+            T feedsCollection = default(T) != null ? default(T) : new T();
+            using (IsolatedStorageFile isolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
+            {
+                using (IsolatedStorageFileStream isolatedStorageFileStream = new IsolatedStorageFileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read, isolatedStorage))
+                {
+                    using (TextReader textReader = new StreamReader(isolatedStorageFileStream))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(T));
+                        feedsCollection = (!((StreamReader)textReader).EndOfStream) ? ((T)serializer.Deserialize(textReader)) : (default(T) != null ? default(T) : new T());
+                        textReader.Close();
+                    }
+                    isolatedStorageFileStream.Close();
+                }
+            }
+            return feedsCollection;
+        }
+    }
+}
