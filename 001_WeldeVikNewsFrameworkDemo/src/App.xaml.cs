@@ -8,6 +8,7 @@ using System.Resources;
 using System.Windows;
 using System.Diagnostics;
 using System.Xml.Linq;
+using WeldeVik.WindowsPhone;
 
 namespace WeldeVik.NewsFramework.Demo
 {

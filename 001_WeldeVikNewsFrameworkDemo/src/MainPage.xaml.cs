@@ -1,5 +1,5 @@
 /*
- * Code-behind for an empty phone page built from its XAML.
+ * Code-behind for the main page, which holds the framework's MainPagePanorama.
  */
 using Microsoft.Phone.Controls;
 

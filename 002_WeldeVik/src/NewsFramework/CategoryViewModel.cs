@@ -110,7 +110,7 @@ namespace WeldeVik.NewsFramework
             ListBox myListBox = sender as ListBox;
             // The feed name (LineOne) is the value FormatWith puts into the title query parameter
             // of the article list address.
-            Navigation.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssList.xaml?title={0}".FormatWith((myListBox.SelectedItem as ItemViewModel).LineOne));
+            Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssList.xaml?title={0}".FormatWith((myListBox.SelectedItem as ItemViewModel).LineOne));
         }
         #endregion
     }

@@ -118,7 +118,7 @@ namespace WeldeVik.NewsFramework
             {
                 // Cached in a static field, so all later reads share the settings loaded for the
                 // first namespace.
-                return _Settings ?? (_Settings = new AppSettings(this.Namespace));
+                return _Settings ?? (_Settings = new WindowsPhone.AppSettings(this.Namespace));
             }
         }
     
@@ -297,6 +297,7 @@ namespace WeldeVik.NewsFramework
 
         private void LoadDataModel(bool onActivated)
         {
+            Check.If(onActivated, App.Activate, App.Launch);
         }
     }
 }

@@ -108,7 +108,7 @@ namespace WeldeVik.NewsFramework
             // Requires sender to be a ListBox holding a selected ItemViewModel. A cleared
             // selection makes the cast null, and reading LineOne then throws.
             ListBox myListBox = sender as ListBox;
-            Navigation.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?feed={0}&item={1}".FormatWith(
+            Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?feed={0}&item={1}".FormatWith(
                 (myListBox.SelectedItem as ItemViewModel).LineOne));
         }
         #endregion

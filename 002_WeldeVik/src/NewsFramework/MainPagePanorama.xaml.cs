@@ -71,13 +71,13 @@ namespace WeldeVik.NewsFramework {
 
         private void listLatest_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             if (listLatest.SelectedIndex > -1) {
-                Navigation.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?latest={0}".FormatWith(listLatest.SelectedIndex));
+                Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?latest={0}".FormatWith(listLatest.SelectedIndex));
             }
         }
 
         private void listSaved_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             if (listSaved.SelectedIndex > -1) {
-                Navigation.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?saved={0}".FormatWith((listSaved.SelectedItem as ItemViewModel).LineThree));
+                Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?saved={0}".FormatWith((listSaved.SelectedItem as ItemViewModel).LineThree));
             }
         }
 

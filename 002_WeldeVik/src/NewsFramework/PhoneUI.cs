@@ -11,6 +11,7 @@ namespace WeldeVik.NewsFramework
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
     using Microsoft.Phone.Controls;
+    using WeldeVik.WindowsPhone;
 
     internal sealed class PhoneUI
     {        

@@ -7,7 +7,7 @@ namespace WeldeVik.WindowsPhone {
     /// <summary>
     /// Provides settings configurations from App.config
     /// </summary>
-    sealed class AppSettings : Dictionary<string, string> {
+    sealed class AppSettings : Dictionary<string, string>, NewsFramework.IAppSettings {
         public AppSettings(string namespaceMainPage) {
             var streamInfo = Application.GetResourceStream(new Uri(NewsFramework.FxConstants.AppConfigFile.FormatWith(namespaceMainPage), UriKind.Relative));
 

@@ -5,10 +5,11 @@ using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using WeldeVik.NewsFramework;
 
 namespace WeldeVik.WindowsPhone
 {
-    public class RssExtendedParser
+    public class RssExtendedParser : IRssItemParser
     {
         /// <summary>
         /// Used to extract the value of the thumbnail from the rss entry.
@@ -98,7 +99,7 @@ namespace WeldeVik.WindowsPhone
             }
         }
 
-        internal static void FetchRssAsync(string url, int count, RssExtendedParser extendedParser, Action<RssResponse> callback)
+        internal static void FetchRssAsync(string url, int count, IRssItemParser extendedParser, Action<RssResponse> callback)
         {
             var request = System.Net.WebRequest.Create(url) as HttpWebRequest;
             request.Method = "GET";
