@@ -68,42 +68,19 @@ static class Program
         while ((line = Console.ReadLine()) != null)
         {
             var words = line.Trim().Split(' ', 3);
-            var rest = line.Trim().Substring(words[0].Length).Trim();
             if (words[0] == "quit" || (words[0] == "back" && !frame.CanGoBack))
                 break;
-            Run(() =>
+            Action tap;
+            try
             {
-                switch (words[0])
-                {
-                    case "show":
-                        break;
-                    case "select":
-                        Find<ListBox>(frame, words[1]).SelectedIndex = int.Parse(words[2]);
-                        break;
-                    case "type":
-                        Find<TextBox>(frame, words[1]).Text = words.Length > 2 ? words[2] : string.Empty;
-                        break;
-                    case "click":
-                        Elements(frame).OfType<Button>().First(b => Convert.ToString(b.Content) == rest).Tap();
-                        break;
-                    case "appbar":
-                        var bar = ((PhoneApplicationPage)frame.Content).ApplicationBar;
-                        bar.Buttons.Cast<ApplicationBarMenuItem>().Concat(bar.MenuItems.Cast<ApplicationBarMenuItem>()).First(i => i.Text == rest).Tap();
-                        break;
-                    case "back":
-                        frame.GoBack();
-                        break;
-                    case "deactivate":
-                        service.RaiseDeactivated();
-                        break;
-                    case "activate":
-                        service.RaiseActivated();
-                        break;
-                    default:
-                        Console.WriteLine(Commands);
-                        break;
-                }
-            });
+                tap = Tap(words, line.Trim().Substring(words[0].Length).Trim(), frame, service);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[host] " + e.Message);
+                continue;
+            }
+            Run(tap);
             Print(frame);
         }
         Run(() =>
@@ -112,6 +89,36 @@ static class Program
             _App.RaiseExit();
         });
         return 0;
+    }
+
+    /// <summary>What the command does on the phone; a command that names nothing on the screen fails here, before the app is touched.</summary>
+    private static Action Tap(string[] words, string rest, PhoneApplicationFrame frame, PhoneApplicationService service)
+    {
+        switch (words[0])
+        {
+            case "show":
+                return () => { };
+            case "select":
+                var list = Find<ListBox>(frame, words[1]);
+                var index = int.Parse(words[2]);
+                return () => list.SelectedIndex = index;
+            case "type":
+                var box = Find<TextBox>(frame, words[1]);
+                return () => box.Text = words.Length > 2 ? words[2] : string.Empty;
+            case "click":
+                return Elements(frame).OfType<Button>().First(b => Convert.ToString(b.Content) == rest).Tap;
+            case "appbar":
+                var bar = ((PhoneApplicationPage)frame.Content).ApplicationBar;
+                return bar.Buttons.Cast<ApplicationBarMenuItem>().Concat(bar.MenuItems.Cast<ApplicationBarMenuItem>()).First(i => i.Text == rest).Tap;
+            case "back":
+                return frame.GoBack;
+            case "deactivate":
+                return service.RaiseDeactivated;
+            case "activate":
+                return service.RaiseActivated;
+            default:
+                throw new ArgumentException(Commands);
+        }
     }
 
     /// <summary>Does the step, then the work queued for the UI thread, until no web request is in flight and nothing more is queued.</summary>
@@ -138,7 +145,9 @@ static class Program
         }
         catch (Exception e)
         {
-            _App.RaiseUnhandledException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+            while (e is TargetInvocationException && e.InnerException != null)
+                e = e.InnerException;
+            _App.RaiseUnhandledException(e);
         }
     }
 

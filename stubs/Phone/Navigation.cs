@@ -1,6 +1,7 @@
 // Stand-in for the phone platform: pages, the frame that navigates between them, and its journal.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Navigation;
 using System.Xml.Linq;
 
@@ -46,7 +47,9 @@ namespace System.Windows.Controls
             }
             catch (Exception e)
             {
-                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs(source, e.InnerException ?? e));
+                while (e is TargetInvocationException && e.InnerException != null)
+                    e = e.InnerException;
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs(source, e));
                 return false;
             }
             if (Content is Page left)

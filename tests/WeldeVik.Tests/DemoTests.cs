@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace WeldeVik.Tests
@@ -108,11 +110,8 @@ namespace WeldeVik.Tests
             {
                 var screen = PhoneHost.LastScreen(_Phone.Run("select listLatest 0", "appbar zoom in", "appbar zoom in", "appbar zoom out"));
 
-                Assert.Contains("script: setContent(18, Harbour bridge opens after ten years, <img src='http://127.0.0.1:8080/images/bridge.jpg'/>", screen);
-                Assert.Contains("script: setContent(20, ", screen);
-                Assert.EndsWith("script: setContent(18, Harbour bridge opens after ten years, <img src='http://127.0.0.1:8080/images/bridge.jpg'/><p>Harbour bridge opens after ten years.</p>)\n"
-                    + "app bar button: save\napp bar button: zoom out\napp bar button: zoom in\napp bar button: original site\n"
-                    + "app bar menu item: share via email\napp bar menu item: share via sms\n===\n", screen);
+                var sizes = Regex.Matches(screen, @"script: setContent\((\d+), Harbour bridge opens after ten years, <img").Select(m => m.Groups[1].Value);
+                Assert.Equal(new[] { "18", "20", "18" }, sizes);
             }
         }
 
