@@ -115,7 +115,11 @@ static class Program
             case "deactivate":
                 return service.RaiseDeactivated;
             case "activate":
-                return service.RaiseActivated;
+                return () =>
+                {
+                    service.RaiseActivated();
+                    frame.Return();
+                };
             default:
                 throw new ArgumentException(Commands);
         }

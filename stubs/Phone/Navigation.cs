@@ -69,6 +69,9 @@ namespace System.Windows.Controls
             Show(back.Key, back.Value);
         }
 
+        /// <summary>The app comes back to the screen: the page that it left is navigated to again, the same instance.</summary>
+        internal void Return() => Show(_Source, (Page)Content);
+
         private void Show(Uri source, Page page)
         {
             _Source = source;

@@ -84,6 +84,10 @@ namespace WeldeVik.Tests
 
                 Assert.Contains("text feedHeader: Sports\nlist listItems:\n  [0] Home team wins the cup final | http://127.0.0.1:8080/images/cup-final.jpg\n", output);
                 Assert.Contains("<h2>Coach signs a three-year deal</h2>", PhoneHost.LastScreen(output));
+
+                // The demo's parser reads an HTML img tag as it comes, and an article without one has no thumbnail.
+                Assert.Contains("text feedHeader: World\nlist listItems:\n  [0] Summit ends with a climate pact | http://127.0.0.1:8080/images/summit.jpg\n"
+                    + "  [1] Elections called in the north | \n  [2] Aid ships reach the islands | http://127.0.0.1:8080/images/aid.jpg\n", _Phone.Run("select listCategories 0"));
             }
         }
 
@@ -149,11 +153,19 @@ namespace WeldeVik.Tests
         }
 
         [Fact]
-        public void LeavingAndComingBackKeepsTheCategories()
+        public void LeavingAndComingBackKeepsTheCategoriesAndTheArticlesAppBar()
         {
             var screen = PhoneHost.LastScreen(_Phone.Run("deactivate", "activate"));
 
             Assert.Contains("list listCategories:\n      [0] World\n      [1] Sports\n      [2] Technology\n", screen);
+
+            using (FeedServer.Demo())
+            {
+                var article = PhoneHost.LastScreen(_Phone.Run("select listLatest 0", "appbar share via email", "deactivate", "activate"));
+
+                Assert.EndsWith("</html>\napp bar button: save\napp bar button: zoom out\napp bar button: zoom in\napp bar button: original site\n"
+                    + "app bar menu item: share via email\napp bar menu item: share via sms\n===\n", article);
+            }
         }
 
         [Fact]

@@ -21,38 +21,44 @@ namespace WeldeVik.Tests
         }
 
         [Fact]
-        public async Task RssClientReadsAtMostTheCountAskedForWithTitlesStrippedAndCutAndTheParsersThumbnailAndContent()
+        public async Task RssClientReadsAtMostTheCountAskedForWithTitlesStrippedAndCutAndThumbnailAndContentFromTheParserOrTheDescription()
+        {
+            var read = await Fetch(new WeldeVik.WindowsPhone.RssExtendedParser
+            {
+                ThumbnailParser = item => "thumbnail of " + item.Element("link").Value,
+                ContentParser = item => "content of " + item.Element("link").Value
+            });
+            Assert.Null(read.Error);
+            Assert.Equal(2, read.Items.Count);
+            Assert.Equal(("Big " + new string('x', 250)).Substring(0, 200), read.Items[0].Title);
+            Assert.Equal("thumbnail of http://127.0.0.1/1", read.Items[1].ThumbnailURL);
+            Assert.Equal("content of http://127.0.0.1/1", read.Items[1].Content);
+
+            // Without a parser, the thumbnail is the description's img tag, and the content the description.
+            read = await Fetch(null);
+            Assert.Null(read.Error);
+            Assert.Equal("http://127.0.0.1/1.jpg", read.Items[1].ThumbnailURL);
+            Assert.Equal("<img src=\"http://127.0.0.1/1.jpg\">d", read.Items[1].Content);
+        }
+
+        private static async Task<RssResponse> Fetch(IRssItemParser parser)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             var items = string.Concat(new[] { "&lt;b&gt;Big&lt;/b&gt; " + new string('x', 250), "two", "three" }.Select(
-                (title, i) => "<item><title>" + title + "</title><link>http://127.0.0.1/" + i + "</link><description>d</description></item>"));
+                (title, i) => "<item><title>" + title + "</title><link>http://127.0.0.1/" + i + "</link><description>&lt;img src=\"http://127.0.0.1/" + i + ".jpg\"&gt;d</description></item>"));
             var feed = "<rss version=\"2.0\"><channel><title>T</title><description>D</description>" + items + "</channel></rss>";
-            var parser = new WeldeVik.WindowsPhone.RssExtendedParser
-            {
-                ThumbnailParser = item => "thumbnail of " + item.Element("link").Value,
-                ContentParser = item => "content of " + item.Element("link").Value
-            };
             var done = new TaskCompletionSource<RssResponse>();
 
             using (new FeedServer(port, new Dictionary<string, string> { { "feed.xml", feed } }))
             {
-                WeldeVik.WindowsPhone.RssClient.FetchRssAsync("http://127.0.0.1:" + port + "/feed.xml", 2, parser, response =>
-                {
-                    if (response != null)
-                        done.TrySetResult(response);
-                });
+                WeldeVik.WindowsPhone.RssClient.FetchRssAsync("http://127.0.0.1:" + port + "/feed.xml", 2, parser, response => done.TrySetResult(response));
                 Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(TimeSpan.FromSeconds(20))));
             }
 
-            var read = await done.Task;
-            Assert.Null(read.Error);
-            Assert.Equal(2, read.Items.Count);
-            Assert.Equal(("Big " + new string('x', 250)).Substring(0, 200), read.Items[0].Title);
-            Assert.Equal("thumbnail of http://127.0.0.1/1", read.Items[1].ThumbnailURL);
-            Assert.Equal("content of http://127.0.0.1/1", read.Items[1].Content);
+            return await done.Task;
         }
 
         [Fact]

@@ -105,12 +105,15 @@ namespace WeldeVik.NewsFramework
 
         public static void HandleSelection(object sender, SelectionChangedEventArgs e)
         {
-            // Expects a ListBox whose selected item is an ItemViewModel; otherwise, or once the
-            // selection is cleared, a cast gives null and the next line throws.
+            // Expects a ListBox whose items are ItemViewModels; otherwise a cast gives null and the
+            // next lines throw. A cleared selection opens nothing.
             ListBox myListBox = sender as ListBox;
             // The feed name (LineOne) is the value FormatWith puts into the title query parameter
             // of the article list address.
-            Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssList.xaml?title={0}".FormatWith((myListBox.SelectedItem as ItemViewModel).LineOne));
+            if (myListBox.SelectedIndex > -1)
+            {
+                Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssList.xaml?title={0}".FormatWith((myListBox.SelectedItem as ItemViewModel).LineOne));
+            }
         }
         #endregion
     }

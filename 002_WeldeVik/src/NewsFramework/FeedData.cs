@@ -34,10 +34,6 @@ namespace WeldeVik.NewsFramework
         {
             RssClient.FetchRssAsync(info.URL, Fx.Instance.RssItemCount, Fx.ExtendedParser, response =>
             {
-                // RssClient may call back with null before it calls back with its response
-                if (response == null)
-                    return;
-
                 if (response.Error != null)
                 {
                     callback(new FeedResponse { Error = response.Error });

@@ -105,11 +105,14 @@ namespace WeldeVik.NewsFramework
 
         public static void HandleSelection(object sender, SelectionChangedEventArgs e)
         {
-            // Requires sender to be a ListBox holding a selected ItemViewModel. A cleared
-            // selection makes the cast null, and reading LineOne then throws.
+            // Requires sender to be a ListBox holding ItemViewModels; a cleared selection opens
+            // nothing.
             ListBox myListBox = sender as ListBox;
-            Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?feed={0}&item={1}".FormatWith(
-                (myListBox.SelectedItem as ItemViewModel).LineOne));
+            if (myListBox.SelectedIndex > -1)
+            {
+                Fx.Instance.GoToPageInAssembly(FxConstants.LocalNamespace, "/Pages/RssView.xaml?feed={0}&item={1}".FormatWith(
+                    (myListBox.SelectedItem as ItemViewModel).LineOne, myListBox.SelectedIndex));
+            }
         }
         #endregion
     }

@@ -21,6 +21,7 @@ namespace WeldeVik.WindowsPhone
         /// <summary>
         /// Used to extract the value of rss item content from the rss entry.
         /// For example, extract the encoded content node from an Rss entry.
+        /// If absent, the description element is the content.
         /// </summary>
         public Func<XElement, string> ContentParser { get; set; }
     }
@@ -37,6 +38,13 @@ namespace WeldeVik.WindowsPhone
        private static string StripTags(string html)
        {
            return _StripTagEx.Replace(html, string.Empty);
+       }
+
+       private static readonly Regex _ImageEx = new Regex("<img[^>]+src\\s*=\\s*[\"']?([^\"'\\s>]+)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+       private static string FindImage(string html)
+       {
+           var match = _ImageEx.Match(html ?? string.Empty);
+           return match.Success ? match.Groups[1].Value : null;
        }
 
         public static void FetchRssCallback(IAsyncResult result)
@@ -57,7 +65,7 @@ namespace WeldeVik.WindowsPhone
 
                     if (feed == null || state.Count < 1)
                     {
-                        state.Callback(null);
+                        items = new List<RssItem>();
                         return;
                     }
 
@@ -71,8 +79,8 @@ namespace WeldeVik.WindowsPhone
                                             Title = StripTags(item.Element("title").Value, 200),
                                             Link = item.Element("link").Value,
                                             Description = item.Element("description") == null ? string.Empty : StripTags(item.Element("description").Value),
-                                            ThumbnailURL = state.ExtendedParser.ThumbnailParser(item),
-                                            Content = state.ExtendedParser.ContentParser(item)
+                                            ThumbnailURL = state.ExtendedParser.ThumbnailParser != null ? state.ExtendedParser.ThumbnailParser(item) : FindImage((string)item.Element("description")),
+                                            Content = state.ExtendedParser.ContentParser != null ? state.ExtendedParser.ContentParser(item) : (string)item.Element("description")
                                         })
                                         .Take(state.Count)
                                         .ToList();
@@ -104,7 +112,7 @@ namespace WeldeVik.WindowsPhone
             var request = System.Net.WebRequest.Create(url) as HttpWebRequest;
             request.Method = "GET";
 
-            request.BeginGetResponse(new AsyncCallback(FetchRssCallback), new RssResponseCallback { URL = url, Request = request, Count = count, ExtendedParser = extendedParser, Callback = callback });
+            request.BeginGetResponse(new AsyncCallback(FetchRssCallback), new RssResponseCallback { URL = url, Request = request, Count = count, ExtendedParser = extendedParser ?? new RssExtendedParser(), Callback = callback });
         }
     }
 }

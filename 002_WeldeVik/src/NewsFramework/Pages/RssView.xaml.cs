@@ -86,7 +86,7 @@ namespace WeldeVik.NewsFramework.Pages {
 
         void _ZoomOut_Click(object sender, EventArgs e) {
             browser.InvokeScript("setContent", new String[] {
-                (_CurrentFontSize -= 2).ToString(),
+                (_CurrentFontSize = Math.Max(_CurrentFontSize - 2, 2)).ToString(),
                 _SelectedRssItem.Title,
                 _Content
             });
@@ -127,6 +127,8 @@ namespace WeldeVik.NewsFramework.Pages {
         }
 
         void PrepareApplicationBar() {
+            base.ApplicationBar.Buttons.Clear();
+            base.ApplicationBar.MenuItems.Clear();
             base.ApplicationBar.Buttons.Add((FeedData.RSSItems.ContainsKey(_SelectedRssItem.Link)) ? _Delete : _Save);
 
             base.ApplicationBar.Buttons.Add(_ZoomOut);
