@@ -8,7 +8,6 @@ using System.Resources;
 using System.Windows;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
 using WeldeVik.WindowsPhone;
 
 namespace WeldeVik.NewsFramework.Demo
