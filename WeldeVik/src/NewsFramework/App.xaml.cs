@@ -65,17 +65,17 @@ namespace WeldeVik.NewsFramework
         public static void PageConstructing(Page page)
         {
             // Orientation support using string: Both/Portrait/Landscape
-            var supportedOrientations = page as Microsoft.Phone.Controls.PhoneApplicationPage;
+            var applicationPage = page as Microsoft.Phone.Controls.PhoneApplicationPage;
             switch(Settings[FxConstants.PageOrientation])
             {
                 case "Portrait":
-                    supportedOrientations.SupportedOrientations = Microsoft.Phone.Controls.SupportedPageOrientation.Portrait;
+                    applicationPage.SupportedOrientations = Microsoft.Phone.Controls.SupportedPageOrientation.Portrait;
                     break;
                 case "Landscape":
-                    supportedOrientations.SupportedOrientations = Microsoft.Phone.Controls.SupportedPageOrientation.Landscape;
+                    applicationPage.SupportedOrientations = Microsoft.Phone.Controls.SupportedPageOrientation.Landscape;
                     break;
                 default:
-                    supportedOrientations.SupportedOrientations = Microsoft.Phone.Controls.SupportedPageOrientation.PortraitOrLandscape;
+                    applicationPage.SupportedOrientations = Microsoft.Phone.Controls.SupportedPageOrientation.PortraitOrLandscape;
                     break;
             }
 
@@ -100,9 +100,9 @@ namespace WeldeVik.NewsFramework
             {
                 var panoramaTitle = panorama.FindName(FxConstants.PageTitle) as Microsoft.Phone.Controls.Panorama;
                 panoramaTitle.Title = App.Settings[FxConstants.AppTitle];
-                var colorFile = PhoneUI.CurrentPhoneBackground == PhoneBackground.Dark ? Settings[FxConstants.DarkThemeBackground] : Settings[FxConstants.LightThemeBackground];
+                var backgroundFile = PhoneUI.CurrentPhoneBackground == PhoneBackground.Dark ? Settings[FxConstants.DarkThemeBackground] : Settings[FxConstants.LightThemeBackground];
                 var imageBrush = panorama.FindName(FxConstants.ImageBrush) as System.Windows.Media.ImageBrush;
-                imageBrush.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(FxConstants.DifferentAssemblyPath.FormatWith(Namespace, colorFile), UriKind.Relative));
+                imageBrush.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(FxConstants.DifferentAssemblyPath.FormatWith(Namespace, backgroundFile), UriKind.Relative));
             }
 
             // Save all feed items into xml cache

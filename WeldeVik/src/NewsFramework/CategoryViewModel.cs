@@ -1,5 +1,5 @@
 /*
- * Builds the data behind the latest-feeds list and turns a pick in that list into navigation.
+ * Builds the data behind the categories list and turns a pick in that list into navigation.
  * LoadData copies each App.Feeds entry into Items, the collection a list control binds to.
  * HandleSelection, a static handler for that list's selection event, reads the chosen entry's feed
  * name back out and opens the article list page for it.

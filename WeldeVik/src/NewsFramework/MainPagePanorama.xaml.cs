@@ -24,10 +24,10 @@ namespace WeldeVik.NewsFramework {
             FeedData.LoadFromStorage();
 
             if (FeedData.Feeds.ContainsKey(App.Feeds.Main)) {
-                var _Feed = FeedData.Feeds[App.Feeds.Main];
+                var feed = FeedData.Feeds[App.Feeds.Main];
 
-                if (_Feed.Items != null && _Feed.Items.Count > 0) {
-                    listLatest.DataContext = new RssListViewModel(_Feed.Items);
+                if (feed.Items != null && feed.Items.Count > 0) {
+                    listLatest.DataContext = new RssListViewModel(feed.Items);
                 }
                 else {
                     panoramaItemHeader.Header = FxConstants.StatusUpdating;
@@ -39,11 +39,11 @@ namespace WeldeVik.NewsFramework {
 
             FeedData.Load(info, feedResponse => {
                 if (feedResponse.Error == null) {
-                    Feed _Feed = feedResponse.Item;
+                    Feed feed = feedResponse.Item;
 
                     this.Dispatcher.BeginInvoke(() => {
-                        if (_Feed.IsLoaded) {
-                            listLatest.DataContext = new RssListViewModel(_Feed.Items);
+                        if (feed.IsLoaded) {
+                            listLatest.DataContext = new RssListViewModel(feed.Items);
                             panoramaItemHeader.Header = FxConstants.LatestHeader;
                         }
                         else {

@@ -53,7 +53,7 @@ namespace WeldeVik.NewsFramework.Pages {
             _ZoomIn.Click += new EventHandler(_ZoomIn_Click);
 
             _GoToOriginalSite.Text = "original site";
-            _GoToOriginalSite.Click += new EventHandler(gotToOriginalSite_Click);
+            _GoToOriginalSite.Click += new EventHandler(_GoToOriginalSite_Click);
 
             _ShareViaEmail.Click += new EventHandler(_ShareViaEmail_Click);
             _ShareViaSMS.Click += new EventHandler(_ShareViaSMS_Click);
@@ -100,7 +100,7 @@ namespace WeldeVik.NewsFramework.Pages {
             });
         }
 
-        void gotToOriginalSite_Click(object sender, EventArgs e) {
+        void _GoToOriginalSite_Click(object sender, EventArgs e) {
             WebBrowserTask webTask = new WebBrowserTask();
             webTask.URL = _SelectedRssItem.Link;
             webTask.Show();
@@ -110,12 +110,12 @@ namespace WeldeVik.NewsFramework.Pages {
             if (base.NavigationContext.QueryString.TryGetValue("feed", out _SelectedFeed) &&
                 base.NavigationContext.QueryString.TryGetValue("item", out _SelectedItem)) {
 
-                Feed _Feed = FeedData.Feeds[_SelectedFeed];
-                _SelectedRssItem = _Feed.Items[int.Parse(_SelectedItem)];
+                Feed feed = FeedData.Feeds[_SelectedFeed];
+                _SelectedRssItem = feed.Items[int.Parse(_SelectedItem)];
             }
             else if (base.NavigationContext.QueryString.TryGetValue("latest", out _SelectedFeed)) {
-                Feed _Feed = FeedData.Feeds[App.Feeds.Main];
-                _SelectedRssItem = _Feed.Items[int.Parse(_SelectedFeed)];
+                Feed feed = FeedData.Feeds[App.Feeds.Main];
+                _SelectedRssItem = feed.Items[int.Parse(_SelectedFeed)];
             }
             else if (base.NavigationContext.QueryString.TryGetValue("saved", out _SelectedFeed)) {
                 _SelectedRssItem = FeedData.RSSItems[_SelectedFeed];
@@ -171,7 +171,7 @@ namespace WeldeVik.NewsFramework.Pages {
             _Save.Click -= new EventHandler(_Save_Click);
             _ZoomOut.Click -= new EventHandler(_ZoomOut_Click);
             _ZoomIn.Click -= new EventHandler(_ZoomIn_Click);
-            _GoToOriginalSite.Click -= new EventHandler(gotToOriginalSite_Click);
+            _GoToOriginalSite.Click -= new EventHandler(_GoToOriginalSite_Click);
         }
 
 
