@@ -77,14 +77,13 @@ namespace WeldeVik.NewsFramework
 
             foreach (var command in commands)
             {
-                // commandData is declared inside the loop, so each handler closure captures the
-                // method name of its own pair rather than the last one.
-                var commandData = new { commandText = string.Empty };
                 var commandParts = command.Split('=');
                 // First is the event name and Last the method name: "Click=OnSave" gives Click and
                 // OnSave, while a part with no '=' such as "Click" uses Click for both.
                 var handlerName = commandParts.First();
-                commandData = new { commandText = commandParts.Last() };
+                // commandData is declared inside the loop, so each handler closure captures the
+                // method name of its own pair rather than the last one.
+                var commandData = new { commandText = commandParts.Last() };
 
                 // ButtonBase, Selector and TextBox are all FrameworkElements, so they are tested
                 // before the general branch and only take their one event; a Button never gets
@@ -102,8 +101,8 @@ namespace WeldeVik.NewsFramework
                             // The DataContext is read when the click happens, not at wiring time,
                             // so a context set later is the one whose method is called.
                             buttonBase.Click += clickHandler ?? (clickHandler = (src, ea) =>
-                                ((FrameworkElement)buttonBase).DataContext.GetType().GetMethod(commandData.commandText).Invoke(
-                                    ((FrameworkElement)buttonBase).DataContext, new object[] { new CommandArgs(d, e, ea) }));
+                                buttonBase.DataContext.GetType().GetMethod(commandData.commandText).Invoke(
+                                    buttonBase.DataContext, new object[] { new CommandArgs(d, e, ea) }));
                             break;
                         default:
                             break;
@@ -119,8 +118,8 @@ namespace WeldeVik.NewsFramework
                         case "SelectionChanged":
                             selector.SelectionChanged +=
                             onSelect ?? (onSelect = (src, ea) =>
-                                ((FrameworkElement)selector).DataContext.GetType().GetMethod(commandData.commandText).Invoke(
-                                    ((FrameworkElement)selector).DataContext, new object[] { new CommandArgs(d, e, ea) }));
+                                selector.DataContext.GetType().GetMethod(commandData.commandText).Invoke(
+                                    selector.DataContext, new object[] { new CommandArgs(d, e, ea) }));
                             break;
                         default:
                             break;
@@ -136,8 +135,8 @@ namespace WeldeVik.NewsFramework
                     {
                         case "TextChanged":
                             tb.TextChanged += onTextChange ?? (onTextChange = (src, ea) =>
-                                ((FrameworkElement)tb).DataContext.GetType().GetMethod(commandData.commandText).Invoke(
-                                    ((FrameworkElement)tb).DataContext, new object[] { new CommandArgs(d, e, ea) }));
+                                tb.DataContext.GetType().GetMethod(commandData.commandText).Invoke(
+                                    tb.DataContext, new object[] { new CommandArgs(d, e, ea) }));
                             break;
                         default:
                             break;

@@ -16,8 +16,7 @@ namespace WeldeVik.NewsFramework
 
         internal Feeds(string namespaceMainPage, string feedPath)
         {
-            StreamReader textStreamReader = new StreamReader(System.Windows.Application.GetResourceStream(new System.Uri(FxConstants.DifferentAssemblyPath.FormatWith(namespaceMainPage, feedPath), System.UriKind.Relative)).Stream);
-            using (textStreamReader)
+            using (StreamReader textStreamReader = new StreamReader(System.Windows.Application.GetResourceStream(new System.Uri(FxConstants.DifferentAssemblyPath.FormatWith(namespaceMainPage, feedPath), System.UriKind.Relative)).Stream))
             {
                 XElement element = XElement.Load(textStreamReader);
                 Main = element.Attribute("main").Value;

@@ -100,7 +100,7 @@ namespace WeldeVik.NewsFramework
         /// Null when the frame's content is not a Page, such as before the first navigation
         /// completes.
         /// </summary>
-        public Page RootPage { get { return ((ContentControl)Instance.RootFrame).Content as Page; } }
+        public Page RootPage { get { return Instance.RootFrame.Content as Page; } }
         
         internal string Namespace
         {

@@ -30,10 +30,9 @@ namespace WeldeVik.NewsFramework
         {
             var brush = new ImageBrush();
 
-            var phoneBackground = CurrentPhoneBackground;
             Uri bgPath;
 
-            switch (phoneBackground)
+            switch (CurrentPhoneBackground)
             {
                 case PhoneBackground.Dark:
                      // The path comes from settings and is used as a relative URI.

@@ -48,15 +48,15 @@ namespace WeldeVik.NewsFramework
 
         public static T ReadFile<T>(string fileName) where T : new()
         {
-            T feedsCollection = default(T) != null ? default(T) : new T();
+            T feedsCollection = new T();
             using (IsolatedStorageFile isolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
             {
                 using (IsolatedStorageFileStream isolatedStorageFileStream = new IsolatedStorageFileStream(fileName, FileMode.OpenOrCreate, FileAccess.Read, isolatedStorage))
                 {
-                    using (TextReader textReader = new StreamReader(isolatedStorageFileStream))
+                    using (StreamReader textReader = new StreamReader(isolatedStorageFileStream))
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(T));
-                        feedsCollection = (!((StreamReader)textReader).EndOfStream) ? ((T)serializer.Deserialize(textReader)) : (default(T) != null ? default(T) : new T());
+                        feedsCollection = !textReader.EndOfStream ? (T)serializer.Deserialize(textReader) : new T();
                         textReader.Close();
                     }
                     isolatedStorageFileStream.Close();

@@ -27,7 +27,7 @@ namespace WeldeVik.WindowsPhone {
 
             return (target == null) ?
                 /* then */ default(T) :
-                /* else */ ((Func<T>)(target))();
+                /* else */ ((Func<T>)target)();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace WeldeVik.WindowsPhone
         {
             get
             {
-                return (Application.Current.Resources["PhoneBackgroundColor"]).ToString() == "#FF000000" ? PhoneBackground.Dark : PhoneBackground.Light;
+                return Application.Current.Resources["PhoneBackgroundColor"].ToString() == "#FF000000" ? PhoneBackground.Dark : PhoneBackground.Light;
             }
         }
     }
