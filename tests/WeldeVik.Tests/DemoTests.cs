@@ -4,7 +4,7 @@ using Xunit;
 
 namespace WeldeVik.Tests
 {
-    /// <summary>The demo's jobs, each run in the stand-in phone host as the README starts it.</summary>
+    /// <summary>What the demo does, each part run in the stand-in phone host as the README starts it.</summary>
     public class DemoTests
     {
         private const string Main = "=== WeldeVik.NewsFramework.Demo.MainPage";

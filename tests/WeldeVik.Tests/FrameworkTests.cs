@@ -11,7 +11,7 @@ using Xunit;
 
 namespace WeldeVik.Tests
 {
-    /// <summary>The framework's parts that the jobs rest on, run in this process beside the demo's App.</summary>
+    /// <summary>The framework's parts that the demo rests on, run in this process beside the demo's App.</summary>
     public class FrameworkTests
     {
         static FrameworkTests()
